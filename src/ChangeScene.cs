@@ -57,7 +57,7 @@ public class ChangeScene
                 // Only one leaving element is animated, chosen by the state being left; the menu
                 // buttons always slide in.
                 if (LastState == Main.State.Choose) MainScript._Button.UpdateChooseButton(Anim.Evaluate(1 - f));
-                else if (LastState == Main.State.Loading) MainScript._BackGround.UpdateLoadingBar(Anim.Evaluate(1 - f));
+                else if (LastState == Main.State.None) MainScript._BackGround.UpdateLoadingBar(Anim.Evaluate(1 - f));
                 else if (LastState == Main.State.FaceBG) MainScript._Button.UpdateFaceBG(Anim.Evaluate(1 - f));
                 MainScript._Button.UpdateMenuButton(Anim.Evaluate(f));
                 break;

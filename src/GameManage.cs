@@ -932,6 +932,7 @@ public class GameManage {
 			}
 			break;
 		case GameSCR.EnemyTurn:
+		{
 			// Enemies with no result keep the default zero vector, so they stay in place. Index 0
 			// is unused.
 			Vector2[] Direction=new Vector2[AllShip.Count];
@@ -980,6 +981,7 @@ public class GameManage {
 			CurrentTime=0;
 			Music.PlayMoveSound(1);
 			break;
+		}
 		case GameSCR.EnemyMove:
 			if(CurrentTime<TimeMove)
 			{

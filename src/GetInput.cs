@@ -124,7 +124,7 @@ public class GetInput {
 				
 			}
 			
-			else if (GameManage.State == GameManage.EState.Normal && SCR != Main.State.Tutorial && SCR != Main.State.Information)
+			else if (GameManage.State == GameManage.GameSCR.PlayerTurn && SCR != Main.State.Tutorial && SCR != Main.State.Information)
 			{
 				IsMove = TouchSign.BeginTouch;
 			}
@@ -142,7 +142,7 @@ public class GetInput {
 			{
 				// Board drags count only in normal play and outside the tutorial and information
 				// screens.
-				if (GameManage.State != GameManage.EState.Normal || SCR == Main.State.Tutorial || SCR == Main.State.Information)
+				if (GameManage.State != GameManage.GameSCR.PlayerTurn || SCR == Main.State.Tutorial || SCR == Main.State.Information)
 				{
 					return;
 				}
@@ -219,7 +219,7 @@ public class GetInput {
 			if (CurrentTouch.tag == "BoardCollider" && SCR != Main.State.Tutorial && SCR != Main.State.Information)
 			{
 				// A release outside normal play leaves IsMove unchanged.
-				if (GameManage.State != GameManage.EState.Normal)
+				if (GameManage.State != GameManage.GameSCR.PlayerTurn)
 				{
 					return;
 				}
@@ -306,7 +306,7 @@ public class GetInput {
 						
 					case "Home":
 						
-						if (GameManage.State == GameManage.EState.Normal)
+						if (GameManage.State == GameManage.GameSCR.PlayerTurn)
 						{
 							MainScript.DoChangeHalf(Main.State.Pause, Main.TimeChangeScene / 2);
 						}
@@ -492,7 +492,7 @@ public class GetInput {
 				case Main.State.Game:
 					
 					// The state check guards every Game button, including Home.
-					if (GameManage.State != GameManage.EState.Normal)
+					if (GameManage.State != GameManage.GameSCR.PlayerTurn)
 					{
 						return;
 					}
@@ -501,7 +501,7 @@ public class GetInput {
 					{
 					case "Home":
 						
-						if (GameManage.State == GameManage.EState.Normal)
+						if (GameManage.State == GameManage.GameSCR.PlayerTurn)
 						{
 							MainScript.DoChangeHalf(Main.State.Pause, Main.TimeChangeScene / 2);
 						}
@@ -573,7 +573,7 @@ public class GetInput {
 					
 					case "GC":
 						
-						if (Main.Device == RuntimePlatform.OSXEditor)
+						if (Application.platform == RuntimePlatform.IPhonePlayer)
 						{
 							Data.ShowHighScore();
 							Debug.Log("OK");
