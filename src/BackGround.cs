@@ -12,6 +12,7 @@ public class BackGround
     public void Load()
     {
         LoadMenuBackGround();
+        LoadGameBackGround();
     }
     private void LoadGameBackGround()
     {

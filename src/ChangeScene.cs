@@ -25,6 +25,11 @@ public class ChangeScene
         ChangeSceneTexture.transform.parent = Camera.main.transform;
         ChangeSceneTexture.transform.localPosition = new Vector3(-768 * BackGround.factor, 0, 2);
         ChangeSceneTexture.layer = 11;
+        // The wipe's label rides on the panel.
+        CSImage = Object.Instantiate(Resources.Load("Models/Text")) as GameObject;
+        CSImage.transform.parent = ChangeSceneTexture.transform;
+        CSImage.transform.localPosition = new Vector3(0, 0, -0.1f);
+        CSImage.GetComponent<TextMesh>().fontSize = 60;
     }
 
     /// <summary>
@@ -91,6 +96,7 @@ public class ChangeScene
 
     public void ChangeSceneImage(string Text, Main.State SCR)
     {
+        CSImage.GetComponent<TextMesh>().text = Text;
         switch (SCR)
         {
             case Main.State.Game:

@@ -164,6 +164,7 @@ public class Main : MonoBehaviour
         _Camera.SetSate(S);
         _GameManage.Setstate(S);
         _Tutorial.SetSate(S);
+        _Input.SetState(S);
     }
 
     //Update per frame
