@@ -65,7 +65,10 @@ namespace UnityEngine
 
         internal static void Resume(Coroutine c)
         {
-            if (c.owner.destroyed || !c.routine.MoveNext()) { coroutines.Remove(c); return; }
+            bool more = false;
+            try { more = !c.owner.destroyed && c.routine.MoveNext(); }
+            catch (Exception e) { Print("exception: " + e); }
+            if (!more) { coroutines.Remove(c); return; }
             c.atEndOfFrame = c.routine.Current is WaitForEndOfFrame;
             c.resumeAt = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time + Time.deltaTime / 2;
         }
