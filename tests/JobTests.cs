@@ -28,8 +28,8 @@ public class JobTests : Play
     public void PlayWithNoSavedGameBuildsLevelOne()
     {
         Start();
-        Tap("Play", 0.5f);
-        Assert.Contains("\"LEVEL 1\"", Screen);
+        Tap("Play", 0.3f);
+        Assert.Matches(@"ChangeSceneImage \((\d+),512\)\nText\(Clone\) \(\1,512\) ""LEVEL 1""", Screen);
         Host.Wait(1.5f);
         Assert.Equal(Main.State.Game, Main.SCR);
         Assert.Equal(Vector2.zero, Ship);
