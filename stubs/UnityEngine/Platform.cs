@@ -95,7 +95,7 @@ namespace UnityEngine
             Object o = file is null ? null : Path.GetExtension(file) switch
             {
                 ".txt" => new TextAsset { text = File.ReadAllText(file) },
-                ".png" => new Texture2D(1, 1),
+                ".png" => PngSize(File.ReadAllBytes(file)),
                 ".wav" => new AudioClip(),
                 ".shader" => new Shader(),
                 ".mat" => new Material(null),
@@ -105,6 +105,10 @@ namespace UnityEngine
             if (o != null) o.name = Path.GetFileNameWithoutExtension(file);
             return cache[path] = o;
         }
+
+        // The width and height stand in the PNG's header, big-endian at bytes 16 and 20.
+        static Texture2D PngSize(byte[] png) =>
+            new Texture2D(png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19], png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
 
         // Each line is "Name: Component Component ...", indented two spaces a level under its parent.
         // The prefab is not in the scene until it is instantiated.

@@ -53,8 +53,10 @@ namespace UnityEngine
             bounds = new Bounds((min + max) / 2, max - min);
         }
 
-        // Reorders nothing: with no GPU there is no vertex cache to optimise for.
-        public void Optimize() { }
+        // Orders the triangles by their first vertex, for locality; the vertices keep their order.
+        public void Optimize() =>
+            _triangles = Enumerable.Range(0, _triangles.Length / 3).OrderBy(t => _triangles.Skip(t * 3).Take(3).Min())
+                .SelectMany(t => _triangles.Skip(t * 3).Take(3)).ToArray();
 
         internal Mesh Copy() => (Mesh)MemberwiseClone();
 
