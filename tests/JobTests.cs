@@ -6,8 +6,6 @@ using Xunit;
 
 public class JobTests : Play
 {
-    const string Trees = "-4 4&4 -4";
-
     [Fact]
     public void StartFillsTheLoadingBarInTenStepsThenFadesInTheMenu()
     {

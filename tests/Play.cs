@@ -21,6 +21,7 @@ public abstract class Play : IDisposable
         .Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null))).ToList();
 
+    protected const string Trees = "-4 4&4 -4";
     protected readonly StringWriter Printed = new StringWriter();
     protected readonly string Folder = Path.Combine(Path.GetTempPath(), "seabattle-" + Guid.NewGuid());
 

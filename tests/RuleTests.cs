@@ -7,8 +7,6 @@ using Xunit;
 
 public class RuleTests : Play
 {
-    const string Trees = "-4 4&4 -4";
-
     [Theory]
     [InlineData(0, "D2 Y4")]
     [InlineData(3, "D2 Y4 R1")]

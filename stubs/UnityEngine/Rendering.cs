@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 min => center - size / 2;
-        public Vector3 max => center + size / 2;
     }
 
     public class Mesh : Object
@@ -105,7 +103,7 @@ namespace UnityEngine
         public int width, height;
     }
 
-    public enum TextureFormat { RGB24, ARGB32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Texture
     {

@@ -26,8 +26,7 @@ namespace UnityEngine.SocialPlatforms
 
     public class LocalUser
     {
-        public bool authenticated { get; private set; }
-        public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
+        public void Authenticate(Action<bool> callback) => callback?.Invoke(true);
     }
 }
 
