@@ -30,9 +30,10 @@ public static class Host
 
     static int FramesFor(float seconds) => Math.Max(1, (int)Math.Round(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60)));
 
+    // Runs frames until that much of the game's time has passed.
     public static void Wait(float seconds)
     {
-        for (int i = FramesFor(seconds); i > 0; i--) Engine.Frame();
+        for (float end = Time.time + seconds; Time.time < end - 1e-4f;) Engine.Frame();
     }
 
     static void Touch(TouchPhase phase, Vector2 at, int frames = 1)
