@@ -33,15 +33,12 @@ namespace UnityEngine
             FB.Reset();
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
-
         public static void Frame()
         {
             Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             clock += Time.deltaTime;
             Time.time = (float)clock;
-            List<MonoBehaviour> live = Behaviours().ToList();
+            List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
             foreach (MonoBehaviour b in live.Where(b => !b.started)) { b.started = true; b.Call("Start"); }
             foreach (MonoBehaviour b in live.Where(b => !b.destroyed)) b.Call("Update");
             foreach (MonoBehaviour b in live.Where(b => !b.destroyed))
