@@ -215,6 +215,7 @@ public class GameManage {
 			
 			CurrentMap++;
 			LoadGame(CurrentMap);
+			IsContinueGame=false;
 			return;
 		}
 		string[] DangerPos=A[1].Split(("&")[0]);

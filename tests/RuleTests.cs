@@ -64,6 +64,7 @@ public class RuleTests : Play
         Continue("W 0 0 1 0&Bl 3 3 1 0", Trees, map: 1);
         Assert.Equal(2, GameManage.CurrentMap);
         Assert.Contains("\"LEVEL 3\"", Screen);
+        Assert.False(Manage.IsContinueGame);
     }
 
     [Fact]
