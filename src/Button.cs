@@ -145,7 +145,7 @@ public class Button
 		FaceBG = CreatButton("FaceBG",new Vector2(550f,375f)*BackGround.factor,new Vector2(0,0),new Vector2(1f,1f),Graphic.CreatAlphaMaterial("Images/FaceBG"));
 		FaceBG.transform.parent = Camera.main.transform;
 		FaceBG.transform.localPosition=new Vector3((-768f) * BackGround.factor, 0, 3);
-		UnityEngine.Object.Destroy(PauseBG.GetComponent<BoxCollider>());
+		UnityEngine.Object.Destroy(FaceBG.GetComponent<BoxCollider>());
 
 		LogButton=CreatButton("Log", new Vector2(160f,50f)*BackGround.factor,new Vector2(0,0),new Vector2(1,1),m);
 		LogButton.transform.parent = FaceBG.transform;

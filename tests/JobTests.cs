@@ -266,6 +266,9 @@ public class JobTests : Play
         Start();
         Tap("Face", 1);
         Assert.Contains("\"YOU ARE NOT LOGGED IN\"", Screen);
+        Printed.GetStringBuilder().Clear();
+        Host.Tap(200, 512);
+        Assert.DoesNotContain("sound: click", Printed.ToString());
         Tap("Log", 0.5f);
         Assert.Contains("\"PLAYER\"", Screen);
         Tap("Log", 0.5f);
