@@ -1645,10 +1645,9 @@ public class GameManage {
 	public Vector2 GetPlayerRandomPosition()
 	{
 		ArrayList AA=new ArrayList();
-		// The loop bounds stop at 4, so the top row and right column are never landing cells.
-		for(int i=-5;i<5;i++)
+		for(int i=-5;i<6;i++)
 		{
-			for(int j=-5;j<5;j++)
+			for(int j=-5;j<6;j++)
 			{
 				Vector2 CP=new Vector2(i,j);
 				if(CheckOnBlock(CP))

@@ -77,6 +77,10 @@ public class JobTests : Play
         Assert.NotEqual(new Vector2(5, 5), Ship);
         Assert.Contains("sound: Helix1", Printed.ToString());
         Assert.True(Mathf.Abs(Ship.x - -4) >= 3 || Mathf.Abs(Ship.y - -2) >= 3);
+        // The respawn, when only the top row and the right column are safe.
+        Continue("W 0 0 1 0&Y 1 1 1 0&Y -4 -4 1 0&Y -4 3 1 0&Y 3 -4 1 0&Y 3 3 1 0", Trees);
+        Fire();
+        Assert.True(Ship.x == 5 || Ship.y == 5);
     }
 
     [Fact]
