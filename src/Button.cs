@@ -700,7 +700,7 @@ public class Button
 		// steps at once, the later lives are granted on later calls. For example, with the
 		// threshold at 2000 and the score at 6100, one call gives one life and raises the
 		// threshold to 4000.
-		if (GameManage.Score >GameManage.BonusLifeScore)
+		if (GameManage.Score >=GameManage.BonusLifeScore)
 		{
 			GameManage.CurrentLife+=1;
 			SetLifeText();

@@ -329,7 +329,7 @@ public class JobTests : Play
     [Fact]
     public void PassingTwoThousandPointsGivesALife()
     {
-        Continue("W 0 0 1 0&Y 0 2 1 0&Y 4 4 1 0", Trees, life: 3, score: 1990);
+        Continue("W 0 0 1 0&Y 0 2 1 0&Y 4 4 1 0", Trees, life: 3, score: 1970);
         Fire();
         Assert.Equal(4, GameManage.CurrentLife);
         Assert.Contains("\"x4\"", Screen);
