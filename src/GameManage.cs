@@ -506,6 +506,7 @@ public class GameManage {
 			IsUndo=false;
 			CurrentLife=LifeOld;
 			Score=ScoreData;
+			BonusLifeScore=2000*((Score/2000)+1);
 			foreach(Ship S in AllShip)
 			{
 				S.UndoMove();

@@ -131,16 +131,18 @@ public class JobTests : Play
     [Fact]
     public void UndoRestoresTheBoardScoreAndLives()
     {
-        Continue("W 0 0 1 0&Y 3 1 -1 0&Y 3 -1 -1 0&Y 1 1 -1 0&Y -4 -2 1 0", Trees, life: 2);
+        Continue("W 0 0 1 0&Y 3 1 -1 0&Y 3 -1 -1 0&Y 1 1 -1 0&Y -4 -2 1 0", Trees, life: 2, score: 1900);
         Move(new Vector2(1, 0));
-        Assert.Equal(130, GameManage.Score);
-        Assert.Equal(1, GameManage.CurrentLife);
+        Assert.Equal(2030, GameManage.Score);
+        Assert.Equal(2, GameManage.CurrentLife);
         Tap("Undo");
-        Assert.Equal(0, GameManage.Score);
+        Assert.Equal(1900, GameManage.Score);
         Assert.Equal(2, GameManage.CurrentLife);
         Assert.Equal(Vector2.zero, Ship);
         Assert.Equal(new[] { new Vector2(3, 1), new Vector2(3, -1), new Vector2(1, 1), new Vector2(-4, -2) }, Enemies.Select(s => s.Position2D).OrderBy(p => -p.x).ThenBy(p => -p.y));
         Assert.DoesNotContain("Danger(Clone)", Screen);
+        Move(new Vector2(1, 0));
+        Assert.Equal(2, GameManage.CurrentLife);
     }
 
     [Fact]
