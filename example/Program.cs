@@ -36,6 +36,9 @@ public static class Host
         for (float end = Time.time + seconds; Time.time < end - 1e-4f;) Engine.Frame();
     }
 
+    // Where the finger last touched; until an Ended it stays down, held still, for the frames that follow.
+    static Vector2 Finger;
+
     static void Touch(TouchPhase phase, Vector2 at, int frames = 1)
     {
         for (int i = 0; i < frames; i++)
@@ -43,27 +46,39 @@ public static class Host
             Input.Set(phase, at);
             Engine.Frame();
         }
-        Input.Set(null, at);
+        Finger = at;
+        Input.Set(phase == TouchPhase.Ended ? null : TouchPhase.Stationary, at);
     }
+
+    // Began; the finger stays down.
+    public static void Down(float x, float y) => Touch(TouchPhase.Began, new Vector2(x, y));
+
+    // Moved in steps over 0.3 s from where the finger is; it stays down.
+    public static void Move(float x, float y)
+    {
+        Vector2 from = Finger, to = new Vector2(x, y);
+        int steps = FramesFor(0.3f);
+        for (int i = 1; i <= steps; i++) Touch(TouchPhase.Moved, from + (to - from) * ((float)i / steps));
+    }
+
+    // Ended where the finger is.
+    public static void Up() => Touch(TouchPhase.Ended, Finger);
 
     // Began, held Stationary for 0.1 s, Ended.
     public static void Tap(float x, float y)
     {
-        Vector2 at = new Vector2(x, y);
-        Touch(TouchPhase.Began, at);
-        Touch(TouchPhase.Stationary, at, FramesFor(0.1f));
-        Touch(TouchPhase.Ended, at);
+        Down(x, y);
+        Touch(TouchPhase.Stationary, Finger, FramesFor(0.1f));
+        Up();
     }
 
     // Began, Moved in steps over 0.3 s, held for a frame, Ended.
     public static void Drag(float x1, float y1, float x2, float y2)
     {
-        Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
-        Touch(TouchPhase.Began, from);
-        int steps = FramesFor(0.3f);
-        for (int i = 1; i <= steps; i++) Touch(TouchPhase.Moved, from + (to - from) * ((float)i / steps));
-        Touch(TouchPhase.Stationary, to);
-        Touch(TouchPhase.Ended, to);
+        Down(x1, y1);
+        Move(x2, y2);
+        Touch(TouchPhase.Stationary, Finger);
+        Up();
     }
 
     // Runs one command line; false when the app has left (pause or quit).
@@ -76,11 +91,14 @@ public static class Host
         {
             case "tap": Tap(F(1), F(2)); break;
             case "drag": Drag(F(1), F(2), F(3), F(4)); break;
+            case "down": Down(F(1), F(2)); break;
+            case "move" when Input.touchCount == 1: Move(F(1), F(2)); break;
+            case "up" when Input.touchCount == 1: Up(); break;
             case "wait": Wait(F(1)); break;
             case "show": Console.WriteLine(Engine.Show()); break;
             case "pause": Engine.Broadcast("OnApplicationPause", true); return false;
             case "quit": Engine.Broadcast("OnApplicationQuit"); return false;
-            default: Console.WriteLine("commands: tap X Y | drag X1 Y1 X2 Y2 | wait SECONDS | show | pause | quit"); break;
+            default: Console.WriteLine("commands: tap X Y | drag X1 Y1 X2 Y2 | down X Y | move X Y | up | wait SECONDS | show | pause | quit"); break;
         }
         return true;
     }

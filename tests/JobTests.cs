@@ -46,11 +46,10 @@ public class JobTests : Play
     {
         Continue("W 0 0 1 0&Y 3 1 -1 0&Y 3 -1 -1 0&Y -4 -2 1 0", Trees);
         Vector3 from = At(Ship), to = At(new Vector2(1, 0));
-        Input.Set(TouchPhase.Began, from); Engine.Frame();
-        Input.Set(TouchPhase.Moved, to); Engine.Frame();
+        Host.Down(from.x, from.y);
+        Host.Move(to.x, to.y);
         Assert.Equal(4, Screen.Split('\n').Count(l => l.StartsWith("Arrow")));
-        Input.Set(TouchPhase.Ended, to); Engine.Frame();
-        Input.Set(null, to);
+        Host.Up();
         Host.Wait(1.5f);
         Assert.Equal(new Vector2(1, 0), Ship);
         Assert.Equal(new Vector2(-3, -1), Enemies.Single().Position2D);
