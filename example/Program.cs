@@ -36,8 +36,8 @@ public static class Host
         for (float end = Time.time + seconds; Time.time < end - 1e-4f;) Engine.Frame();
     }
 
-    // Where the finger last touched; until an Ended it stays down, held still, for the frames that follow.
-    static Vector2 Finger;
+    // Where the finger is while it is down: until an Ended it stays there, held still, for the frames that follow.
+    static Vector2 Finger => Input.GetTouch(0).position;
 
     static void Touch(TouchPhase phase, Vector2 at, int frames = 1)
     {
@@ -46,7 +46,6 @@ public static class Host
             Input.Set(phase, at);
             Engine.Frame();
         }
-        Finger = at;
         Input.Set(phase == TouchPhase.Ended ? null : TouchPhase.Stationary, at);
     }
 
