@@ -59,17 +59,12 @@ namespace UnityEngine
         internal Mesh Copy() => (Mesh)MemberwiseClone();
 
         // The four-vertex quad that a prefab's MeshFilter gets, one unit wide, lying on the board.
-        internal static Mesh Quad()
+        internal static Mesh Quad() => new Mesh
         {
-            Mesh m = new Mesh
-            {
-                vertices = new[] { new Vector3(0.5f, 0, -0.5f), new Vector3(-0.5f, 0, -0.5f), new Vector3(-0.5f, 0, 0.5f), new Vector3(0.5f, 0, 0.5f) },
-                uv = new[] { new Vector2(1, 0), new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1) },
-                triangles = new[] { 0, 1, 3, 1, 2, 3 }
-            };
-            m.RecalculateBounds();
-            return m;
-        }
+            vertices = new[] { new Vector3(0.5f, 0, -0.5f), new Vector3(-0.5f, 0, -0.5f), new Vector3(-0.5f, 0, 0.5f), new Vector3(0.5f, 0, 0.5f) },
+            uv = new[] { new Vector2(1, 0), new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1) },
+            triangles = new[] { 0, 1, 3, 1, 2, 3 }
+        };
     }
 
     public class MeshFilter : Component
