@@ -1361,7 +1361,9 @@ public class GameManage {
 			&&!IsBlackShipOnHelix(((Ship)AllShip[index]).Position2D+GetEightDirection(i),index))
 				AD.Add(GetEightDirection(i));
 		}
-		// Needs at least one open neighbour to pick from.
+		// With no open neighbour the black ship stays in place.
+		if(AD.Count==0)
+			return Vector2.zero;
 		return	(Vector2)AD[UnityEngine.Random.Range(0,AD.Count)];
 	}
 	public Vector2 GetEightDirection(int n)

@@ -44,7 +44,8 @@ public class JobTests : Play
     [Fact]
     public void DragMovesTheShipThenEnemiesMoveAndCollide()
     {
-        Continue("W 0 0 1 0&Y 3 1 -1 0&Y 3 -1 -1 0&Y -4 -2 1 0", Trees);
+        // The black ship in the corner has no open neighbour, so it stays.
+        Continue("W 0 0 1 0&Y 3 1 -1 0&Y 3 -1 -1 0&Y -4 -2 1 0&Bl -5 -4 1 0", Trees, "-4 -5&-4 -4&-4 -3&-5 -3");
         Vector3 from = At(Ship), to = At(new Vector2(1, 0));
         Host.Down(from.x, from.y);
         Host.Move(to.x, to.y);
@@ -52,7 +53,8 @@ public class JobTests : Play
         Host.Up();
         Host.Wait(1.5f);
         Assert.Equal(new Vector2(1, 0), Ship);
-        Assert.Equal(new Vector2(-3, -1), Enemies.Single().Position2D);
+        Assert.Equal(new Vector2(-3, -1), Enemies.Single(s => s.Type == "Y").Position2D);
+        Assert.Equal(new Vector2(-5, -4), Enemies.Single(s => s.Type == "Bl").Position2D);
         Assert.Contains("Danger(Clone) (" + At(new Vector2(2, 0)).x.ToString("0"), Screen);
         Assert.Equal(80, GameManage.Score);
     }
