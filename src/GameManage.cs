@@ -1363,7 +1363,7 @@ public class GameManage {
 		}
 		// With no open neighbour the black ship stays in place.
 		if(AD.Count==0)
-			return Vector2.zero;
+			return Unvalid;
 		return	(Vector2)AD[UnityEngine.Random.Range(0,AD.Count)];
 	}
 	public Vector2 GetEightDirection(int n)
