@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Places the main camera for each game state; Load must run first, because SetSate uses the camera
+/// Places the main camera for each game state; Load must run first, because SetState uses the camera
 /// reference it stores.
 /// </summary>
 public class CameraScripts
@@ -9,7 +9,7 @@ public class CameraScripts
     public static Vector3 MenuOffPosition = new Vector3(0, 10000, 0);
     private GameObject _Camera;
 
-    public void SetSate(Main.State SCR)
+    public void SetState(Main.State SCR)
     {
         switch (SCR)
         {

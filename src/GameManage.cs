@@ -72,7 +72,7 @@ public class GameManage {
 			break;
 		}
 	}
-	public void Setstate(Main.State SCR)
+	public void SetState(Main.State SCR)
 	{
 		Main M=Camera.main.GetComponent<Main>();
 		switch(SCR)

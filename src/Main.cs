@@ -151,8 +151,8 @@ public class Main : MonoBehaviour
         SCR = State.None;
         _BackGround.SetState(State.Menu);
         _Button.SetState(State.Menu);
-        _Camera.SetSate(State.Menu);
-        _GameManage.Setstate(State.Menu);
+        _Camera.SetState(State.Menu);
+        _GameManage.SetState(State.Menu);
         // Half of 50, so the menu fades in over 25 frames. Subsystems get Menu directly, and the
         // tutorial is not told.
         DoChangeHalf(State.Menu, TimeChangeScene / 2);
@@ -161,9 +161,9 @@ public class Main : MonoBehaviour
     {
         _BackGround.SetState(S);
         _Button.SetState(S);
-        _Camera.SetSate(S);
-        _GameManage.Setstate(S);
-        _Tutorial.SetSate(S);
+        _Camera.SetState(S);
+        _GameManage.SetState(S);
+        _Tutorial.SetState(S);
         _Input.SetState(S);
     }
 

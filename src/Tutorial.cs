@@ -38,7 +38,7 @@ public class Tutorial {
 	/// Entering Menu or Game tears the tutorial down; entering Tutorial builds it fresh, so Load
 	/// and Destroy must stay paired.
 	/// </summary>
-	public void SetSate (Main.State SCR) {
+	public void SetState (Main.State SCR) {
 		switch (SCR) {
 			case Main.State.Menu:
 			case Main.State.Game:
