@@ -82,8 +82,8 @@ public class BackGround
         {
             // Alpha is 1-f, so f=0 leaves both bar parts opaque and f=1 makes them fully
             // transparent.
-            Graphic.SetAplha(LoadingBarIn, 1-f);
-            Graphic.SetAplha(LoadingBarOut, 1 - f);
+            Graphic.SetAlpha(LoadingBarIn, 1-f);
+            Graphic.SetAlpha(LoadingBarOut, 1 - f);
         }
         else
         {

@@ -58,7 +58,7 @@ public class Button
 
 	private TextMesh ScoreT;
 
-	public static GameObject WaringBoard;
+	public static GameObject WarningBoard;
 
 	public string[] TreasureValue = new string[3];
 
@@ -279,7 +279,7 @@ public class Button
 	/// </summary>
 	public static void SetAlphaButton(GameObject G,float f)
 	{
-		Graphic.SetAplha(G,f);
+		Graphic.SetAlpha(G,f);
 		if (f ==0)
 		{
 			G.GetComponent<Collider>().enabled=false;
@@ -351,12 +351,12 @@ public class Button
 		// or Tutorial) turns the group on.
 		AllGameButton.SetActive(false);
 
-		WaringBoard=Graphic.DrawNormalObject("Board",new Vector2(800f,400f)*BackGround.factor,Graphic.CreatAlphaMaterial("Images/WarningBoard"));
-		WaringBoard.transform.parent = AllGameButton.transform;
-		WaringBoard.transform.localPosition=new Vector3(0f,270f*BackGround.factor,-5f);
+		WarningBoard=Graphic.DrawNormalObject("Board",new Vector2(800f,400f)*BackGround.factor,Graphic.CreatAlphaMaterial("Images/WarningBoard"));
+		WarningBoard.transform.parent = AllGameButton.transform;
+		WarningBoard.transform.localPosition=new Vector3(0f,270f*BackGround.factor,-5f);
 
 		GameObject Text=UnityEngine.Object.Instantiate(Resources.Load("Models/Text")) as GameObject;
-		Text.transform.parent = WaringBoard.transform;
+		Text.transform.parent = WarningBoard.transform;
 		Text.transform.localPosition=new Vector3(0,0.25f,-0.1f);
 		Text.transform.localEulerAngles=Vector3.zero;
 		WarningText=Text.GetComponent<TextMesh>();
@@ -364,7 +364,7 @@ public class Button
 		WarningText.color = new Color(117,76,36,255)/255;
 
 		GameObject CB=CreatButton("Continue",new Vector2(160f,50f)*BackGround.factor,new Vector2(0,1),new Vector2(1,1),ButtonMaterial);
-		CB.transform.parent = WaringBoard.transform;
+		CB.transform.parent = WarningBoard.transform;
 		CB.transform.localPosition= new Vector3(0,-50f *BackGround.factor,-0.1f);
 	}
 
@@ -403,7 +403,7 @@ public class Button
 		// Maps other than 4, 6 and 8 show the board with empty text.
 		if (IsWarningBoard && IsWB)
 		{
-			Button.WaringBoard.SetActive(true);
+			Button.WarningBoard.SetActive(true);
 			string msg=string.Empty;
 			switch (Map)
 			{
@@ -421,7 +421,7 @@ public class Button
 		}
 		else
 		{
-			Button.WaringBoard.SetActive(false);
+			Button.WarningBoard.SetActive(false);
 		}
 	}
 

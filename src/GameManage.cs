@@ -514,21 +514,21 @@ public class GameManage {
 			
 			// Revived ships are collected first, because AllShipDie cannot be changed while the
 			// foreach is iterating over it.
-			ArrayList RevariedShip= new ArrayList();
+			ArrayList RevivedShip= new ArrayList();
 			foreach(Ship S in AllShipDie)
 			{
 				if(!S.OldDie)
 				{
 					S.UndoMove();
-					RevariedShip.Add(S);
+					RevivedShip.Add(S);
 				}
 			}
-			for(int i=0;i<RevariedShip.Count;i++)
+			for(int i=0;i<RevivedShip.Count;i++)
 			{
-				AllShip.Add((Ship)RevariedShip[i]);
-				AllShipDie.Remove((Ship)RevariedShip[i]);
+				AllShip.Add((Ship)RevivedShip[i]);
+				AllShipDie.Remove((Ship)RevivedShip[i]);
 			}
-			RevariedShip.Clear();
+			RevivedShip.Clear();
 			
 			if(AllGhost.Count>0)
 			{

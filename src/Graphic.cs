@@ -4,7 +4,7 @@ public class Graphic {
 	
 	/// <summary>
 	/// Builds a quad of the given size centred on the origin in the XY plane, with white vertex
-	/// colours so SetAplha can later fade it. UV runs from UvOff to UvOff + UvLength; (0,0),(1,1)
+	/// colours so SetAlpha can later fade it. UV runs from UvOff to UvOff + UvLength; (0,0),(1,1)
 	/// maps the whole texture.
 	/// </summary>
 	public static Mesh DrawPlane(Vector2 Size, Vector2 UvOff, Vector2 UvLength)
@@ -189,7 +189,7 @@ public class Graphic {
 		/// <summary>
 		/// Writes exactly four colours, so it fits only the four-vertex quads built here.
 		/// </summary>
-		public static void SetAplha(GameObject G, float f)
+		public static void SetAlpha(GameObject G, float f)
 			{
 				Color[] Result = new Color[4];
 				

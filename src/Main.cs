@@ -189,7 +189,7 @@ public class Main : MonoBehaviour
             case State.Game:
                 // When the warning board appears mid-game, timers stop and the state becomes
                 // Warning. The rest of the game update still runs this frame.
-                if (Button.WaringBoard.activeSelf)
+                if (Button.WarningBoard.activeSelf)
                 {
                     SCR = State.Warning;
                     StopTimeGame();

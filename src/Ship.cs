@@ -103,7 +103,7 @@ public class Ship : MonoBehaviour {
 		for(int I = 0 ; I < AllArrow.Length ; I ++) {
 			if(I < A.Count) {
 				AllArrow[I].GetComponent<Renderer>().enabled = true;
-				float Tmp = GetAlphaFormDiretion((Vector2) A[I]);
+				float Tmp = GetAlphaFromDirection((Vector2) A[I]);
 				AllArrow[I].transform.eulerAngles = new Vector3(0,Tmp,0);
 				AllArrow[I].transform.localPosition = new Vector3(0,0.01f,0);
 				// Only straight headings (multiples of 90 degrees) are nudged 0.15 along the
@@ -254,7 +254,7 @@ public class Ship : MonoBehaviour {
 	/// </summary>
 	public void SetRotation(Vector2 Direction) {
 		if(Direction != GameManage.Unvalid) {
-			SetUVFormDiretion(Direction);
+			SetUVFromDirection(Direction);
 			Direction2D = Direction;
 		}
 	}
@@ -313,7 +313,7 @@ public class Ship : MonoBehaviour {
 		}
 		return Result;
 	}
-	public Vector3 GetOffWaveFormDiretion(Vector2 Direction) {
+	public Vector3 GetOffWaveFromDirection(Vector2 Direction) {
 		Vector2 Result = Vector2.zero;
 		if(Direction == GameManage.Up) {
 			Result = new Vector2(0.0f,-0.4f);
@@ -349,7 +349,7 @@ public class Ship : MonoBehaviour {
 	/// The ship texture is a strip of 8 frames indexed by heading, with Right at 0 counting up to
 	/// DownRight at 7. The u values run past 1, so this relies on the material's tiling or wrap.
 	/// </summary>
-	public void SetUVFormDiretion(Vector2 Direction) {
+	public void SetUVFromDirection(Vector2 Direction) {
 		Vector2[] UV = new Vector2[4];
 		int Tmp = 0;
 		if(Direction == GameManage.Up) {
@@ -386,7 +386,7 @@ public class Ship : MonoBehaviour {
 	/// Yaw in degrees for an arrow pointing along Direction. An unknown direction falls back to the
 	/// ship's current yaw.
 	/// </summary>
-	public float GetAlphaFormDiretion(Vector2 Direction) {
+	public float GetAlphaFromDirection(Vector2 Direction) {
 		float Alpha = T.transform.localEulerAngles.y;
 		if(Direction == GameManage.Up) {
 			return -90;
@@ -428,7 +428,7 @@ public class Ship : MonoBehaviour {
 	public void UpdateGame() {
 		if(MoveSpeed != Vector2.zero) {
 			T.position += new Vector3(MoveSpeed.x,0,MoveSpeed.y);
-			Effect.WaveEmit(T.position + GetOffWaveFormDiretion(Direction2D),1);
+			Effect.WaveEmit(T.position + GetOffWaveFromDirection(Direction2D),1);
 		}
 	}
 	public void EndMove() {

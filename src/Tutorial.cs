@@ -25,8 +25,8 @@ public class Tutorial {
 	private string[] TutorialText;
 	private GameObject NextButton;
 	private GameObject PlayButton;
-	private GameObject TabButton;
-	private int CurrenTutorial;
+	private GameObject TapButton;
+	private int CurrentTutorial;
 	private float TimeTutorial;
 
 	private State TutorialState;
@@ -96,15 +96,15 @@ public class Tutorial {
 		PlayButton.SetActive (false);
 
 		// Tap Button
-		TabButton = Button.CreatButton ("Next", new Vector2 (75, 75) * BackGround.factor, new Vector2 (0f, 0f), Vector2.one, Graphic.CreatAlphaMaterial ("Images/FingerTouch"));
-		TabButton.transform.parent = Board.transform;
-		TabButton.transform.eulerAngles = new Vector3 (90f, 0f, 0f);
-		TabButton.SetActive (false);
+		TapButton = Button.CreatButton ("Next", new Vector2 (75, 75) * BackGround.factor, new Vector2 (0f, 0f), Vector2.one, Graphic.CreatAlphaMaterial ("Images/FingerTouch"));
+		TapButton.transform.parent = Board.transform;
+		TapButton.transform.eulerAngles = new Vector3 (90f, 0f, 0f);
+		TapButton.SetActive (false);
 		// Layer 11 keeps the tap marker on its own layer, apart from the board and buttons.
-		TabButton.layer = 11;
+		TapButton.layer = 11;
 
 		// Current Tutorial
-		CurrenTutorial = 0;
+		CurrentTutorial = 0;
 		TutorialState = State.Button;
 
 		// Load Ship ------------------------------
@@ -160,9 +160,9 @@ public class Tutorial {
 	public void UpdateTutorial () {
 		switch (TutorialState) {
 			case State.Button:
-				if (TabButton.activeSelf) {
+				if (TapButton.activeSelf) {
 					// Pulses the tap marker between 1.0 and 1.1 scale while waiting for input.
-					TabButton.transform.localScale = Vector3.one * (1f + Mathf.PingPong (Time.time/2, 0.1f));
+					TapButton.transform.localScale = Vector3.one * (1f + Mathf.PingPong (Time.time/2, 0.1f));
 				}
 				break;
 			case State.Update:
@@ -170,7 +170,7 @@ public class Tutorial {
 					// TimeTutorial counts frames, not seconds, so each step's length depends on
 					// frame rate and GameManage.TimeMove.
 					TimeTutorial --;
-					switch (CurrenTutorial) {
+					switch (CurrentTutorial) {
 						case 1:
 							for (int i=0; i<4; i++) {
 								TShip [i].UpdateGame ();
@@ -286,16 +286,16 @@ public class Tutorial {
 
 					// Stops at the last text entry, so repeated finishes never index past the end
 					// of TutorialText.
-					if (CurrenTutorial < TutorialText.Length - 1) {
-						CurrenTutorial ++;
+					if (CurrentTutorial < TutorialText.Length - 1) {
+						CurrentTutorial ++;
 
 						// Init Play Button 
-						if (CurrenTutorial == TutorialText.Length-1) {
+						if (CurrentTutorial == TutorialText.Length-1) {
 							PlayButton.SetActive (true);
 							Music.PlayGoodSound ();
 						}
 					}
-					SetTutorial (CurrenTutorial);
+					SetTutorial (CurrentTutorial);
 				}
 				break;
 		}
@@ -319,13 +319,13 @@ public class Tutorial {
 			}
 			GameManage.WhiteShip.DisableArrow ();
 			GameManage.WhiteShip.DisableTarget ();
-			switch (CurrenTutorial) {
+			switch (CurrentTutorial) {
 				// Step 0 sets no countdown, so the next update advances at once to step 1.
 				case 0:
 					break;
 				case 1: // Swim
 					TimeTutorial = GameManage.TimeMove;
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TShip [0].SetMove (new Vector2 (1, -1));
 					TShip [0].SetRotation (new Vector2 (1, -1));
 					TShip [1].SetMove (new Vector2 (-1, -1));
@@ -348,7 +348,7 @@ public class Tutorial {
 					// Two move lengths plus 10 frames give the fire animation room before impact
 					// at TimeMove+10.
 					TimeTutorial = GameManage.TimeMove*2 + 10;
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 
 					Music.PlayCanonSound ();
 					break;
@@ -359,7 +359,7 @@ public class Tutorial {
 					TShip [3].SetRotation (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetMove (new Vector2 (1, 0));
 					GameManage.WhiteShip.SetRotation (new Vector2 (1, 0));
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TimeTutorial = GameManage.TimeMove;
 
 					Music.PlayMoveSound (0);
@@ -369,7 +369,7 @@ public class Tutorial {
 					TShip [3].SetRotation (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetMove (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetRotation (new Vector2 (1, -1));
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TimeTutorial = GameManage.TimeMove;
 
 					Music.PlayMoveSound (0);
@@ -379,7 +379,7 @@ public class Tutorial {
 					TShip [3].SetRotation (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetMove (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetRotation (new Vector2 (1, -1));
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TimeTutorial = GameManage.TimeMove;
 
 					Music.PlayMoveSound (0);
@@ -387,7 +387,7 @@ public class Tutorial {
 				case 7: // Helix
 					GameManage.WhiteShip.SetMove (new Vector2 (1, -1));
 					GameManage.WhiteShip.SetRotation (new Vector2 (1, -1));
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TimeTutorial = GameManage.TimeMove * 4;
 
 					Music.PlayHelixSound (0);
@@ -397,7 +397,7 @@ public class Tutorial {
 					TShip [3].SetRotation (new Vector2 (-1, 0));
 					GameManage.WhiteShip.SetMove (new Vector2 (0, -1));
 					GameManage.WhiteShip.SetRotation (new Vector2 (0, -1));
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 					TimeTutorial = GameManage.TimeMove;
 
 					Music.PlayMoveSound (0);
@@ -409,7 +409,7 @@ public class Tutorial {
 					};
 					GameManage.WhiteShip.SetFire (Target9);
 					TimeTutorial = GameManage.TimeMove * 2 + 10;
-					TabButton.SetActive (false);
+					TapButton.SetActive (false);
 
 					Music.PlayCanonSound ();
 					break;
@@ -440,8 +440,8 @@ public class Tutorial {
 		switch (Current) {
 			case 1:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
 				i.Add (new Vector2 (1, -1));
 				TShip [0].UpdateArrow (i);
 				ii.Add (new Vector2 (-1, -1));
@@ -469,17 +469,17 @@ public class Tutorial {
 				vi[1] = new Vector2 (2, 0);
 				GameManage.WhiteShip.ShowTarget (vi);
 
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
 				break;
 			case 3:
 				NextButton.SetActive (true);
-				TabButton.SetActive (false);
+				TapButton.SetActive (false);
 				break;
 			case 4:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (1, 0.01f, -1) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (1, 0.01f, -1) + Painting;
 				iii.Add (new Vector2 (1, -1));
 				TShip [2].UpdateArrow (iii);
 				iv.Add (new Vector2 (1, -1));
@@ -489,8 +489,8 @@ public class Tutorial {
 				break;
 			case 5:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (2, 0.01f, -2) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (2, 0.01f, -2) + Painting;
 				iv.Add (new Vector2 (1, -1));
 				TShip [3].UpdateArrow (iv);
 				v.Add (new Vector2 (1, -1));
@@ -498,8 +498,8 @@ public class Tutorial {
 				break;
 			case 6:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (3, 0.01f, -3) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (3, 0.01f, -3) + Painting;
 				iv.Add (new Vector2 (1, -1));
 				TShip [3].UpdateArrow (iv);
 				v.Add (new Vector2 (1, -1));
@@ -507,8 +507,8 @@ public class Tutorial {
 				break;
 			case 7:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (4, 0.01f, -4) + Painting;
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (4, 0.01f, -4) + Painting;
 				iv.Add (new Vector2 (1, -1));
 				TShip [3].UpdateArrow (iv);
 				v.Add (new Vector2 (1, -1));
@@ -516,10 +516,10 @@ public class Tutorial {
 				break;
 			case 8:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
+				TapButton.SetActive (true);
 				// Steps 8 and 9 place the tap marker without the Painting offset, unlike the steps
 				// before them.
-				TabButton.transform.position = new Vector3 (-2, 0.01f, -4);
+				TapButton.transform.position = new Vector3 (-2, 0.01f, -4);
 				iv.Add (new Vector2 (-1, 0));
 				iv.Add (new Vector2 (-1, 1));
 				iv.Add (new Vector2 (-1, -1));
@@ -529,8 +529,8 @@ public class Tutorial {
 				break;
 			case 9:
 				NextButton.SetActive (false);
-				TabButton.SetActive (true);
-				TabButton.transform.position = new Vector3 (-2, 0.01f, -4);
+				TapButton.SetActive (true);
+				TapButton.transform.position = new Vector3 (-2, 0.01f, -4);
 				iv.Add (new Vector2 (-1, 0));
 				iv.Add (new Vector2 (-1, 1));
 				iv.Add (new Vector2 (-1, -1));
