@@ -67,18 +67,18 @@ public class BackGround
         uv[0] = new Vector2(UV.x + f, 0 + UV.y);
         uv[3] = new Vector2(UV.x + f, 1 + UV.y);
         uv[2] = new Vector2(UV.x, 1 + UV.y); 
-        MeshFilter mesh = LoadingBarIn.GetComponent<MeshFilter>();
-        mesh.mesh.vertices = vertex;
-        mesh.mesh.uv = uv;
+        MeshFilter Filter = LoadingBarIn.GetComponent<MeshFilter>();
+        Filter.mesh.vertices = vertex;
+        Filter.mesh.uv = uv;
     }
 
     public void UpdateLoadingBar(float f)
     {
-        MeshFilter mesh = LoadingBarIn.GetComponent<MeshFilter>();
+        MeshFilter Filter = LoadingBarIn.GetComponent<MeshFilter>();
 
         // Reads the first vertex colour alpha, so the mesh must carry vertex colours; once the
         // alpha reaches zero the renderers are switched off instead of fading further.
-        if (mesh.mesh.colors[0].a > 0)
+        if (Filter.mesh.colors[0].a > 0)
         {
             // Alpha is 1-f, so f=0 leaves both bar parts opaque and f=1 makes them fully
             // transparent.

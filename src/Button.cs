@@ -531,8 +531,8 @@ public class Button
 			TimeTreasure--;
 			if (TimeTreasure ==0)
 			{
-				Main s=Camera.main.GetComponent<Main>();
-				s.DoChangeHalf(Main.State.Win,Main.TimeChangeScene/2);
+				Main M=Camera.main.GetComponent<Main>();
+				M.DoChangeHalf(Main.State.Win,Main.TimeChangeScene/2);
 			}
 		}
 	}
@@ -583,8 +583,7 @@ public class Button
 
 	private void SetTreasureUV(int n,bool IsOpen)
 	{
-		MeshFilter mat;
-		mat = Treasure[n].GetComponent<MeshFilter>();
+		MeshFilter Filter = Treasure[n].GetComponent<MeshFilter>();
 		int Length=0;
 		if (IsOpen)
 		{
@@ -598,13 +597,12 @@ public class Button
 		uv[0] = new Vector2(Length+1, 0f);
 		uv[3] = new Vector2(Length+1, 1f);
 		uv[2] = new Vector2(Length, 1f);
-		mat.mesh.uv = uv;
+		Filter.mesh.uv = uv;
 	}
 
 	public static void SetButtonUV(GameObject G,int m,int n)
 	{
-		MeshFilter mat;
-		mat = G.GetComponent<MeshFilter>();
+		MeshFilter Filter = G.GetComponent<MeshFilter>();
 		Vector2[] uv = new Vector2[4];
 		// m and n are a cell column and row, in units of the material's mainTextureScale. For
 		// example, on ButtonMaterial (2 by 6 cells), (1,4) selects the second column of the fifth
@@ -613,7 +611,7 @@ public class Button
 		uv[0] = new Vector2(m+1, n);
 		uv[3] = new Vector2(m+1, n+1);
 		uv[2] = new Vector2(m, n+1);
-		mat.mesh.uv = uv;
+		Filter.mesh.uv = uv;
 	}
 
 	private void ResetAllTreasure()

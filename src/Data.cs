@@ -147,7 +147,7 @@ public class Data : MonoBehaviour
         }
 
         ScoreObject.layer = 11;
-        ScoreMesh Pow  = ScoreObject.AddComponent<ScoreMesh>();
-        Pow.Load(TxtMesh, Delay, 1);
+        ScoreMesh SM = ScoreObject.AddComponent<ScoreMesh>();
+        SM.Load(TxtMesh, Delay, 1);
     }
 }

@@ -9,11 +9,11 @@ public class Effect
     public static ParticleEmitter WaveEffect;
     public static ParticleEmitter ExplosionEffect;
     public static ParticleEmitter WaterCanonEffect;
-    public static Material CF;
+    public static Material CanonEffectMaterial;
 
     public void Load()
     {
-        CF = Resources.Load("Materials/CanonEffect") as Material;
+        CanonEffectMaterial = Resources.Load("Materials/CanonEffect") as Material;
         GameObject EffectObject = Object.Instantiate(Resources.Load("Models/WaveEffect")) as GameObject;
         WaveEffect = EffectObject.GetComponent<ParticleEmitter>();
         GameObject EffectObject2 = Object.Instantiate(Resources.Load("Models/ExplosionEffect")) as GameObject;
@@ -34,8 +34,8 @@ public class Effect
         {
             // Random offset between -0.25 and 0.3 on x and z scatters the splash around the point;
             // y 0.01 keeps it just above the water plane.
-            Vector3 Delay = new Vector3(Random.Range(-0.5f, 0.6f), 0, Random.Range(-0.5f, 0.6f))/2;
-            WaveEffect.Emit(new Vector3(Position.x,0.01f,Position.y)+Delay, Vector3.zero, 0.2f, Random.Range(1f,1.5f), Color.white);
+            Vector3 Offset = new Vector3(Random.Range(-0.5f, 0.6f), 0, Random.Range(-0.5f, 0.6f))/2;
+            WaveEffect.Emit(new Vector3(Position.x,0.01f,Position.y)+Offset, Vector3.zero, 0.2f, Random.Range(1f,1.5f), Color.white);
         }
     }
     public static void CanonExplosionEmit(Vector3 Position)

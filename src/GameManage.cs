@@ -39,8 +39,8 @@ public class GameManage {
 		CurrentLife=MaxLife;
 		CurrentMap=0;
 		Score=0;
-		Main SCR=Camera.main.GetComponent<Main>();
-		SCR._Button.SetScoreText();
+		Main M=Camera.main.GetComponent<Main>();
+		M._Button.SetScoreText();
 		BonusLifeScore=2000;
 	}
 	public void SetHalfState(Main.State SCR)
@@ -995,7 +995,7 @@ public class GameManage {
 			}
 			else
 			{
-				bool IsBlackShip=false;
+				bool IsBlueShip=false;
 				// Runs backwards over every ship, including the player, because a collision can
 				// mark a ship dead that is checked later.
 				for(int i=AllShip.Count-1;i>=0;i--)
@@ -1034,7 +1034,7 @@ public class GameManage {
 					}
 					else if(((Ship)AllShip[i]).Type=="B")
 					{
-						IsBlackShip=true;
+						IsBlueShip=true;
 						((Ship)AllShip[i]).SetFire(EnemyTarget(i));
 					}
 				}
@@ -1049,7 +1049,7 @@ public class GameManage {
 						PlayGoodSound();
 					}
 				}
-				if(IsBlackShip)	
+				if(IsBlueShip)	
 				{
 					State=GameSCR.EnemyFire;
 					CurrentTime=0;

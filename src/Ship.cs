@@ -49,7 +49,7 @@ public class Ship : MonoBehaviour {
 				DisableTarget();
 			}
 			for(int I = 0 ; I < 2 ; I ++) {
-				CanonEffect[I] = Graphic.DrawNormalObject("CE",new Vector2(0.8f,0.8f),Effect.CF);
+				CanonEffect[I] = Graphic.DrawNormalObject("CE",new Vector2(0.8f,0.8f),Effect.CanonEffectMaterial);
 				CanonEffect[I].transform.localEulerAngles = new Vector3(90,0,0);
 				CanonEffect[I].transform.parent = T.transform;
 				CanonEffect Q = CanonEffect[I].AddComponent<CanonEffect>();
@@ -493,19 +493,19 @@ public class Ship : MonoBehaviour {
 		if(Type == "Bl" || Type == "W") {
 			if(Type == "W") {
 				GameManage.CurrentLife --;
-				 Main Tmp = Camera.main.GetComponent<Main>();
+				 Main M = Camera.main.GetComponent<Main>();
 				 if(GameManage.CurrentLife >= 1) {
 					 IsDie = true;
 					 TimeDie = 0;
-					 MoveTo(Tmp._GameManage.GetPlayerRandomPosition());
-					 Tmp._GameManage.NormalSound = 0;
-					 Tmp._GameManage.IsDieSound = true;
+					 MoveTo(M._GameManage.GetPlayerRandomPosition());
+					 M._GameManage.NormalSound = 0;
+					 M._GameManage.IsDieSound = true;
 					Music.PlayLoseLifeSound();
 				 } else {
 					MoveTo(GameManage.Unvalid);
 					ChangeScene.IsBestScore = Data.SaveScore(GameManage.Score);
-					Tmp.DoChangeHalf(Main.State.Lose,Main.TimeChangeScene / 2);
-					Tmp._GameManage.NormalSound = 0;
+					M.DoChangeHalf(Main.State.Lose,Main.TimeChangeScene / 2);
+					M._GameManage.NormalSound = 0;
 					Music.PlayLoseSound();
 				 }
 			}

@@ -64,11 +64,11 @@ public class Tutorial {
 		Board.transform.parent = AllTutorial.transform;
 		Board.transform.localPosition = Vector3.zero;
 		AllTutorial.transform.localEulerAngles = Vector3.zero;
-		GameObject NewZBoard = (GameObject) GameObject.Instantiate (Resources.Load ("Models/Text"));
-		NewZBoard.transform.parent = Board.transform;
-		NewZBoard.transform.localPosition = new Vector3 (0, 0.25f, -0.01f);
-		NewZBoard.transform.localEulerAngles = Vector3.zero;
-		BoardText = NewZBoard.GetComponent ("TextMesh") as TextMesh;
+		GameObject NewText = (GameObject) GameObject.Instantiate (Resources.Load ("Models/Text"));
+		NewText.transform.parent = Board.transform;
+		NewText.transform.localPosition = new Vector3 (0, 0.25f, -0.01f);
+		NewText.transform.localEulerAngles = Vector3.zero;
+		BoardText = NewText.GetComponent ("TextMesh") as TextMesh;
 		BoardText.fontSize = 50;
 		// Color components are given on a 0-255 scale and divided by 255, e.g. 117/255 is about
 		// 0.46 red.
@@ -108,7 +108,7 @@ public class Tutorial {
 		TutorialState = State.Button;
 
 		// Load Ship ------------------------------
-		Vector3 Painting = new Vector3 (1, 0, -1);
+		Vector3 Offset = new Vector3 (1, 0, -1);
 		Vector3[] TPosition = new Vector3[3] {
 			new Vector3 (-3, 0, 0),
 			new Vector3 (3, 0, 0),
@@ -120,13 +120,13 @@ public class Tutorial {
 		for (int i=0; i<3; i++) {
 			GameObject NewObject = (GameObject) GameObject.Instantiate (Resources.Load ("Models/YellowShip"));
 			TShip [i] = NewObject.GetComponent ("Ship") as Ship;
-			TShip [i].Load ("Y", TPosition[i] + Painting);
+			TShip [i].Load ("Y", TPosition[i] + Offset);
 			TShip [i].SetRotation (new Vector2 (1, 0));
 		}
 		GameObject NewRed = (GameObject) GameObject.Instantiate (Resources.Load ("Models/RedShip"));
 		// Index 3 is the red command ship; the later steps move and sink it by this index.
 		TShip [3] = NewRed.GetComponent ("Ship") as Ship; // Command
-		TShip [3].Load ("R", new Vector3 (-2, 0, 3) + Painting);
+		TShip [3].Load ("R", new Vector3 (-2, 0, 3) + Offset);
 		TShip [3].SetRotation (new Vector2 (1, 0));
 
 		Vector3[] DPosition = new Vector3[3] {
@@ -137,7 +137,7 @@ public class Tutorial {
 		for (int i=0; i<3; i++) {
 			GameObject NewObject = (GameObject) GameObject.Instantiate (Resources.Load ("Models/Tree"));
 			D [i] = NewObject.AddComponent ("Danger") as Danger;
-			D[i].Load (DPosition[i] + Painting);
+			D[i].Load (DPosition[i] + Offset);
 		}
 		
 		// These three hazards start hidden and are revealed one by one as ships sink: 3 and 4 in
@@ -151,7 +151,7 @@ public class Tutorial {
 		for (int i=0; i<3; i++) {
 			GameObject NewObject = (GameObject) GameObject.Instantiate (Resources.Load ("Models/Danger"));
 			D [i+3] = NewObject.AddComponent ("Danger") as Danger;
-			D [i + 3].Load (DZero [i] + Painting);
+			D [i + 3].Load (DZero [i] + Offset);
 			D [i + 3].gameObject.SetActive (false);
 		}
 	}
@@ -428,49 +428,49 @@ public class Tutorial {
 	/// </summary>
 	private void SetTutorial (int Current) {
 		BoardText.text = TutorialText [Current];
-		Vector3 Painting = new Vector3 (1, 0, -1);
+		Vector3 Offset = new Vector3 (1, 0, -1);
 		
 		// Show Arrow
-		ArrayList i = new ArrayList ();
-		ArrayList ii = new ArrayList ();
-		ArrayList iii = new ArrayList ();
-		ArrayList iv = new ArrayList ();
-		ArrayList v = new ArrayList ();
+		ArrayList Arrow0 = new ArrayList ();
+		ArrayList Arrow1 = new ArrayList ();
+		ArrayList Arrow2 = new ArrayList ();
+		ArrayList Arrow3 = new ArrayList ();
+		ArrayList WhiteArrow = new ArrayList ();
 		
 		switch (Current) {
 			case 1:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
-				i.Add (new Vector2 (1, -1));
-				TShip [0].UpdateArrow (i);
-				ii.Add (new Vector2 (-1, -1));
-				TShip [1].UpdateArrow (ii);
-				iii.Add (new Vector2 (-1, -1));
-				TShip [2].UpdateArrow (iii);
-				iv.Add (new Vector2 (0, -1));
-				iv.Add (new Vector2 (-1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (0, -1));
-				GameManage.WhiteShip.UpdateArrow (v);
+				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Offset;
+				Arrow0.Add (new Vector2 (1, -1));
+				TShip [0].UpdateArrow (Arrow0);
+				Arrow1.Add (new Vector2 (-1, -1));
+				TShip [1].UpdateArrow (Arrow1);
+				Arrow2.Add (new Vector2 (-1, -1));
+				TShip [2].UpdateArrow (Arrow2);
+				Arrow3.Add (new Vector2 (0, -1));
+				Arrow3.Add (new Vector2 (-1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (0, -1));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 2:
-				i.Add (new Vector2 (1, 0));
-				TShip [0].UpdateArrow (i);
-				ii.Add (new Vector2 (-1, 0));
-				TShip [1].UpdateArrow (ii);
-				iii.Add (new Vector2 (-1, -1));
-				TShip [2].UpdateArrow (iii);
-				iv.Add (new Vector2 (0, -1));
-				iv.Add (new Vector2 (1, -1));
-				TShip [3].UpdateArrow (iv);
-				Vector2[] vi = new Vector2[2];
-				vi[0] = new Vector2 (-2, 0);
-				vi[1] = new Vector2 (2, 0);
-				GameManage.WhiteShip.ShowTarget (vi);
+				Arrow0.Add (new Vector2 (1, 0));
+				TShip [0].UpdateArrow (Arrow0);
+				Arrow1.Add (new Vector2 (-1, 0));
+				TShip [1].UpdateArrow (Arrow1);
+				Arrow2.Add (new Vector2 (-1, -1));
+				TShip [2].UpdateArrow (Arrow2);
+				Arrow3.Add (new Vector2 (0, -1));
+				Arrow3.Add (new Vector2 (1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				Vector2[] Target = new Vector2[2];
+				Target[0] = new Vector2 (-2, 0);
+				Target[1] = new Vector2 (2, 0);
+				GameManage.WhiteShip.ShowTarget (Target);
 
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Painting;
+				TapButton.transform.position = new Vector3 (0, 0.01f, -1) + Offset;
 				break;
 			case 3:
 				NextButton.SetActive (true);
@@ -479,67 +479,67 @@ public class Tutorial {
 			case 4:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (1, 0.01f, -1) + Painting;
-				iii.Add (new Vector2 (1, -1));
-				TShip [2].UpdateArrow (iii);
-				iv.Add (new Vector2 (1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (1, 0));
-				GameManage.WhiteShip.UpdateArrow (v);
+				TapButton.transform.position = new Vector3 (1, 0.01f, -1) + Offset;
+				Arrow2.Add (new Vector2 (1, -1));
+				TShip [2].UpdateArrow (Arrow2);
+				Arrow3.Add (new Vector2 (1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (1, 0));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 5:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (2, 0.01f, -2) + Painting;
-				iv.Add (new Vector2 (1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (1, -1));
-				GameManage.WhiteShip.UpdateArrow (v);
+				TapButton.transform.position = new Vector3 (2, 0.01f, -2) + Offset;
+				Arrow3.Add (new Vector2 (1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (1, -1));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 6:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (3, 0.01f, -3) + Painting;
-				iv.Add (new Vector2 (1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (1, -1));
-				GameManage.WhiteShip.UpdateArrow (v);
+				TapButton.transform.position = new Vector3 (3, 0.01f, -3) + Offset;
+				Arrow3.Add (new Vector2 (1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (1, -1));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 7:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				TapButton.transform.position = new Vector3 (4, 0.01f, -4) + Painting;
-				iv.Add (new Vector2 (1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (1, -1));
-				GameManage.WhiteShip.UpdateArrow (v);
+				TapButton.transform.position = new Vector3 (4, 0.01f, -4) + Offset;
+				Arrow3.Add (new Vector2 (1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (1, -1));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 8:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
-				// Steps 8 and 9 place the tap marker without the Painting offset, unlike the steps
+				// Steps 8 and 9 place the tap marker without Offset, unlike the steps
 				// before them.
 				TapButton.transform.position = new Vector3 (-2, 0.01f, -4);
-				iv.Add (new Vector2 (-1, 0));
-				iv.Add (new Vector2 (-1, 1));
-				iv.Add (new Vector2 (-1, -1));
-				TShip [3].UpdateArrow (iv);
-				v.Add (new Vector2 (0, -1));
-				GameManage.WhiteShip.UpdateArrow (v);
+				Arrow3.Add (new Vector2 (-1, 0));
+				Arrow3.Add (new Vector2 (-1, 1));
+				Arrow3.Add (new Vector2 (-1, -1));
+				TShip [3].UpdateArrow (Arrow3);
+				WhiteArrow.Add (new Vector2 (0, -1));
+				GameManage.WhiteShip.UpdateArrow (WhiteArrow);
 				break;
 			case 9:
 				NextButton.SetActive (false);
 				TapButton.SetActive (true);
 				TapButton.transform.position = new Vector3 (-2, 0.01f, -4);
-				iv.Add (new Vector2 (-1, 0));
-				iv.Add (new Vector2 (-1, 1));
-				iv.Add (new Vector2 (-1, -1));
-				TShip [3].UpdateArrow (iv);
+				Arrow3.Add (new Vector2 (-1, 0));
+				Arrow3.Add (new Vector2 (-1, 1));
+				Arrow3.Add (new Vector2 (-1, -1));
+				TShip [3].UpdateArrow (Arrow3);
 
-				Vector2[] xiv = new Vector2[2];
-				xiv [0] = new Vector2 (-3, 0);
-				xiv [1] = new Vector2 (3, 0);
-				GameManage.WhiteShip.ShowTarget (xiv);
+				Vector2[] Target9 = new Vector2[2];
+				Target9 [0] = new Vector2 (-3, 0);
+				Target9 [1] = new Vector2 (3, 0);
+				GameManage.WhiteShip.ShowTarget (Target9);
 				break;
 		}
 	}
