@@ -60,13 +60,12 @@ public class BackGround
         vertex[3] = new Vector3(sizeK.x * f - sizeK.x / 2, + sizeK.y / 2,0);
         vertex[2] = new Vector3(-sizeK.x / 2, sizeK.y / 2,0);
         Vector2[] uv = new Vector2[4];
-        Vector2 UV = new Vector2(0, 0);
-        uv[1] = new Vector2(UV.x, 0 + UV.y);
+        uv[1] = new Vector2(0, 0);
         // U follows the same fraction, so the fill texture is cropped rather than squeezed as the
         // bar grows.
-        uv[0] = new Vector2(UV.x + f, 0 + UV.y);
-        uv[3] = new Vector2(UV.x + f, 1 + UV.y);
-        uv[2] = new Vector2(UV.x, 1 + UV.y); 
+        uv[0] = new Vector2(f, 0);
+        uv[3] = new Vector2(f, 1);
+        uv[2] = new Vector2(0, 1);
         MeshFilter Filter = LoadingBarIn.GetComponent<MeshFilter>();
         Filter.mesh.vertices = vertex;
         Filter.mesh.uv = uv;

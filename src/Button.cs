@@ -221,34 +221,34 @@ public class Button
 	private void LoadMenuButton()
 	{
 		GameObject root=new GameObject("AllMenuButton");
-		PlayButton=CreatButton("Play", new Vector2(340f,110f)*BackGround.factor,new Vector3(0,0),new Vector2(2,1),MenuButtonMaterial);
+		PlayButton=CreatButton("Play", new Vector2(340f,110f)*BackGround.factor,new Vector2(0,0),new Vector2(2,1),MenuButtonMaterial);
 		PlayButton.transform.position = (new Vector3(0, (-390), 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		PlayButton.transform.parent = root.transform;
 		SetAlphaButton(PlayButton,0);
-		TutorialButton=CreatButton("Tutorial", new Vector2(510f,220f)*BackGround.factor,new Vector3(0,2),new Vector2(3,2),MenuButtonMaterial);
+		TutorialButton=CreatButton("Tutorial", new Vector2(510f,220f)*BackGround.factor,new Vector2(0,2),new Vector2(3,2),MenuButtonMaterial);
 		TutorialButton.transform.position = (new Vector3(120, 140, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		TutorialButton.transform.parent = root.transform;
 		SetAlphaButton(TutorialButton,0);
-		FaceButton=CreatButton("Face", new Vector2(170f,110f)*BackGround.factor,new Vector3(2,0),new Vector2(1,1),MenuButtonMaterial);
+		FaceButton=CreatButton("Face", new Vector2(170f,110f)*BackGround.factor,new Vector2(2,0),new Vector2(1,1),MenuButtonMaterial);
 		FaceButton.transform.position = (new Vector3(310, -390, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		FaceButton.transform.parent = root.transform;
 		SetAlphaButton(FaceButton,0);
-		GCButton=CreatButton("GC", new Vector2(170f,110f)*BackGround.factor,new Vector3(3,0),new Vector2(1,1),MenuButtonMaterial);
+		GCButton=CreatButton("GC", new Vector2(170f,110f)*BackGround.factor,new Vector2(3,0),new Vector2(1,1),MenuButtonMaterial);
 		GCButton.transform.position = (new Vector3(310, -290, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		GCButton.transform.parent = root.transform;
 		SetAlphaButton(GCButton,0);
 
-		NewGameButton=CreatButton("NewGame", new Vector2(340f,110f)*BackGround.factor,new Vector3(0,1),new Vector2(2,1),MenuButtonMaterial);
+		NewGameButton=CreatButton("NewGame", new Vector2(340f,110f)*BackGround.factor,new Vector2(0,1),new Vector2(2,1),MenuButtonMaterial);
 		NewGameButton.transform.position = (new Vector3(0, -290, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		NewGameButton.transform.parent = root.transform;
 		SetAlphaButton(NewGameButton,0);
 
-		ContinueButton=CreatButton("Continue", new Vector2(340f,110f)*BackGround.factor,new Vector3(2,1),new Vector2(2,1),MenuButtonMaterial);
+		ContinueButton=CreatButton("Continue", new Vector2(340f,110f)*BackGround.factor,new Vector2(2,1),new Vector2(2,1),MenuButtonMaterial);
 		ContinueButton.transform.position = (new Vector3(0, -390, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		ContinueButton.transform.parent = root.transform;
 		SetAlphaButton(ContinueButton,0);
 
-		BackMenuButton=CreatButton("BackMenu", new Vector2(170f,110f)*BackGround.factor,new Vector3(3,2),new Vector2(1,1),MenuButtonMaterial);
+		BackMenuButton=CreatButton("BackMenu", new Vector2(170f,110f)*BackGround.factor,new Vector2(3,2),new Vector2(1,1),MenuButtonMaterial);
 		BackMenuButton.transform.position = (new Vector3(-310, -390, 0)) * BackGround.factor + CameraScripts.MenuOffPosition;
 		BackMenuButton.transform.parent = root.transform;
 		SetAlphaButton(BackMenuButton,0);
@@ -472,7 +472,7 @@ public class Button
 			{
 				SH="0"+SH;
 			}
-			string t=(SH)+":"+SM+":"+SS;
+			string t=SH+":"+SM+":"+SS;
 			// Index 0 of the result is used as the time bonus and index 1 as the move bonus.
 			int[] Bonus=GameManage.GetBonusTimeScore(GameManage.TimeGame,GameManage.NumberOfMove);
 			WOL.GetComponent<Renderer>().enabled=true;
@@ -480,7 +480,7 @@ public class Button
 			WOL.text="  CONGRATULATION !\n"+
 				"\nLEVEL "+(GameManage.CurrentMap+1)+" COMPLETE"+
 				"\nMOVE: "+GameManage.NumberOfMove+" (Bonus "+Bonus[1]+")"+
-				"\nTIME: "+(t)+" (Bonus "+Bonus[0]+")";
+				"\nTIME: "+t+" (Bonus "+Bonus[0]+")";
 			YesButton.SetActive(false);
 			NoButton.SetActive(false);
 			NextButton.SetActive(true);
@@ -619,7 +619,7 @@ public class Button
 		// Clearing the countdown stops UpdateTreasure from firing a scene change left over from an
 		// earlier chest pick.
 		TimeTreasure=0;
-		System.Collections.ArrayList ValueData=new System.Collections.ArrayList();
+		ArrayList ValueData=new ArrayList();
 		ValueData.Add("50");
 		ValueData.Add("100");
 		ValueData.Add("Life");
@@ -679,7 +679,7 @@ public class Button
 		ObjectButton.AddComponent<MeshRenderer>();
 		MeshFilter ObjectMesh=ObjectButton.AddComponent<MeshFilter>();
 		ObjectMesh.mesh=Graphic.DrawPlane(Size,UVOff,UVLength);
-		ObjectButton.GetComponent<Renderer>().material=(Mat);
+		ObjectButton.GetComponent<Renderer>().material=Mat;
 		ObjectButton.AddComponent<BoxCollider>();
 		ObjectButton.layer=10;
 		return ObjectButton;

@@ -103,11 +103,11 @@ public class Data : MonoBehaviour
             SaveData += D.Position2D.x + " " + D.Position2D.y;
             if (i < AllGhost.Count - 1) SaveData += "&";
         }
-        SaveData += "\n" + string.Empty + Life;
-        SaveData += "\n" + string.Empty + Score;
-        SaveData += "\n" + string.Empty + Level;
-        SaveData += "\n" + string.Empty + TimeGame;
-        SaveData += "\n" + string.Empty + NOM;
+        SaveData += "\n" + Life;
+        SaveData += "\n" + Score;
+        SaveData += "\n" + Level;
+        SaveData += "\n" + TimeGame;
+        SaveData += "\n" + NOM;
 
 
         PlayerPrefs.SetString("Data", SaveData);
@@ -143,7 +143,7 @@ public class Data : MonoBehaviour
         }
         else
         {
-            TxtMesh.text = string.Empty + S;
+            TxtMesh.text = S.ToString();
         }
 
         ScoreObject.layer = 11;

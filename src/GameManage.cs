@@ -97,13 +97,12 @@ public class GameManage {
 			M._Button.SetStageText();
 			break;
 		case Main.State.Tutorial:
-			Main m=Camera.main.GetComponent<Main>();
 			Score=0;
-			m._Button.SetScoreText();
+			M._Button.SetScoreText();
 			CurrentLife=5;
-			m._Button.SetLifeText();
+			M._Button.SetLifeText();
 			CurrentMap=0;
-			m._Button.SetStageText();
+			M._Button.SetStageText();
 			break;
 		}
 	}
@@ -194,7 +193,7 @@ public class GameManage {
 		// Save layout as read here, one field per line: ships, obstacles, wrecks, lives, score,
 		// map, time, moves. Fields 0 to 2 are "&"-separated records whose values are separated by
 		// spaces.
-		string[] A=data.Split(("\n")[0]);
+		string[] A=data.Split("\n"[0]);
 		CurrentLife=int.Parse(A[3]);
 		Score=int.Parse(A[4]);
 		// Sets the next extra-life threshold to the next multiple of 2000 above the score. For
@@ -206,7 +205,7 @@ public class GameManage {
 		TimeGame=int.Parse(A[6]);
 		NumberOfMove=int.Parse(A[7]);
 		
-		string[] ShipData=A[0].Split(("&")[0]);
+		string[] ShipData=A[0].Split("&"[0]);
 		// The level is treated as already cleared when no ship record follows the first, or when
 		// the only other record's type has "l" as its second letter (the "Bl" type, which CheckWin
 		// ignores). In that case the next map is generated instead of rebuilding the board.
@@ -218,13 +217,13 @@ public class GameManage {
 			IsContinueGame=false;
 			return;
 		}
-		string[] DangerPos=A[1].Split(("&")[0]);
+		string[] DangerPos=A[1].Split("&"[0]);
 		if(A[2]!=string.Empty)
 		{
-			string[] Ghost=A[2].Split(("&")[0]);
+			string[] Ghost=A[2].Split("&"[0]);
 			for(int i=0;i<Ghost.Length;i++)
 			{
-				string[] DP=Ghost[i].Split((" ")[0]);
+				string[] DP=Ghost[i].Split(" "[0]);
 				GameObject DangerObj=	(GameObject)GameObject.Instantiate(Resources.Load("Models/Danger"));
 				Danger DangerSCR=DangerObj.AddComponent<Danger>();
 				DangerSCR.Load(new Vector3(float.Parse(DP[0]),0.01f,float.Parse(DP[1])));
@@ -238,7 +237,7 @@ public class GameManage {
 
 		for(int i=0;i<DangerPos.Length;i++)
 		{
-			string[] DP=DangerPos[i].Split((" ")[0]);
+			string[] DP=DangerPos[i].Split(" "[0]);
 			GameObject DangerObj=	(GameObject)GameObject.Instantiate(Resources.Load("Models/Tree"));
 			Danger DangerSCR=DangerObj.AddComponent<Danger>();
 			DangerSCR.Load(new Vector3(float.Parse(DP[0]),0.01f,float.Parse(DP[1])));
@@ -247,7 +246,7 @@ public class GameManage {
 		
 		for(int i=0;i<ShipData.Length;i++)
 		{
-			string[] SP=ShipData[i].Split((" ")[0]);
+			string[] SP=ShipData[i].Split(" "[0]);
 			if(SP[0]=="W")
 			{
 				// The player record resets the list so the player ends up at index 0, which every
@@ -372,7 +371,7 @@ public class GameManage {
 					// Each placement removes its cell from the candidates, so no two objects share
 					// a cell. The total placed must stay below the number of candidates.
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					DangerSCR.Load(new Vector3(DP.x,0.01f,DP.y));
 					AllDanger.Add(DangerSCR);
@@ -385,7 +384,7 @@ public class GameManage {
 					GameObject YellowShip=	(GameObject)GameObject.Instantiate(Resources.Load("Models/YellowShip"));
 					Ship YellowShipSCR =YellowShip.GetComponent<Ship>();
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					YellowShipSCR.Load("Y",new Vector3(	DP.x,0,DP.y));
 					AllShip.Add(YellowShipSCR);
@@ -398,7 +397,7 @@ public class GameManage {
 					GameObject RedShip=	(GameObject)GameObject.Instantiate(Resources.Load("Models/RedShip"));
 					Ship RedShipSCR =RedShip.GetComponent<Ship>();
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					RedShipSCR.Load("R",new Vector3(	DP.x,0,DP.y));
 					AllShip.Add(RedShipSCR);
@@ -412,7 +411,7 @@ public class GameManage {
 					GameObject BlueShip=	(GameObject)GameObject.Instantiate(Resources.Load("Models/BlueShip"));
 					Ship BlueShipSCR =BlueShip.GetComponent<Ship>();
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					BlueShipSCR.Load("B",new Vector3(	DP.x,0,DP.y));
 					AllShip.Add(BlueShipSCR);
@@ -425,7 +424,7 @@ public class GameManage {
 					GameObject BlackShip=	(GameObject)GameObject.Instantiate(Resources.Load("Models/BlackShip"));
 					Ship BlackShipSCR =BlackShip.GetComponent<Ship>();
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					BlackShipSCR.Load("Bl",new Vector3(	DP.x,0,DP.y));
 					AllShip.Add(BlackShipSCR);
@@ -438,7 +437,7 @@ public class GameManage {
 					GameObject GreenShip=	(GameObject)GameObject.Instantiate(Resources.Load("Models/GreenShip"));
 					Ship GreenShipSCR =GreenShip.GetComponent<Ship>();
 					int index=UnityEngine.Random.Range(0,CanDo.Count);
-					Vector3 DP=(Vector2)CanDo[index];
+					Vector2 DP=(Vector2)CanDo[index];
 					CanDo.RemoveAt(index);
 					GreenShipSCR.Load("G",new Vector3(	DP.x,0,DP.y));
 					AllShip.Add(GreenShipSCR);
@@ -492,8 +491,7 @@ public class GameManage {
 		// and moves on to the next map.
 		if(Main.SCR==Main.State.Win)
 		{
-			ArrayList AllSH=new ArrayList();
-			Data.SaveData(AllSH,AllDanger,AllGhost,CurrentLife,Score,CurrentMap,TimeGame,NumberOfMove);
+			Data.SaveData(new ArrayList(),AllDanger,AllGhost,CurrentLife,Score,CurrentMap,TimeGame,NumberOfMove);
 			
 		}
 		else
@@ -525,16 +523,15 @@ public class GameManage {
 			}
 			for(int i=0;i<RevivedShip.Count;i++)
 			{
-				AllShip.Add((Ship)RevivedShip[i]);
-				AllShipDie.Remove((Ship)RevivedShip[i]);
+				AllShip.Add(RevivedShip[i]);
+				AllShipDie.Remove(RevivedShip[i]);
 			}
 			RevivedShip.Clear();
 			
 			if(AllGhost.Count>0)
 			{
 				
-				int Cout=AllGhost.Count;
-				for(int i=Cout-1;i>=0;i--)
+				for(int i=AllGhost.Count-1;i>=0;i--)
 				{
 					// Wrecks created after the snapshot sit at the end of the list and are
 					// destroyed. The ones that existed before are kept.
@@ -943,23 +940,19 @@ public class GameManage {
 				
 				if(((Ship)AllShip[i]).Type=="Y")
 				{
-					Vector2 CD=GetAIDirectionYellow(i,((Ship)AllShip[0]).Position2D);
-					Direction[i]=CD;
+					Direction[i]=GetAIDirectionYellow(i,((Ship)AllShip[0]).Position2D);
 				}
 				else if(((Ship)AllShip[i]).Type=="R")
 				{
-					Vector2 CD=GetAIDirectionRed(i,((Ship)AllShip[0]).Position2D);
-					Direction[i]=CD;
+					Direction[i]=GetAIDirectionRed(i,((Ship)AllShip[0]).Position2D);
 				}
 				else if(((Ship)AllShip[i]).Type=="B")
 				{
-					Vector2 CD=GetAIDirectionRed(i,((Ship)AllShip[0]).Position2D);
-					Direction[i]=CD;
+					Direction[i]=GetAIDirectionRed(i,((Ship)AllShip[0]).Position2D);
 				}
 				else if(((Ship)AllShip[i]).Type=="Bl")
 				{
-					Vector2 CD=GetAIDirectionBlack(i,((Ship)AllShip[0]).Position2D);
-					Direction[i]=CD;
+					Direction[i]=GetAIDirectionBlack(i,((Ship)AllShip[0]).Position2D);
 				}
 				else if(((Ship)AllShip[i]).Type=="G")
 				{
@@ -967,8 +960,7 @@ public class GameManage {
 					if(AA.Count>0)
 					{
 						// An empty list leaves this green ship still for the turn.
-						Vector2 CD=	(Vector2)AA[UnityEngine.Random.Range(0,AA.Count)];
-						Direction[i]=CD;
+						Direction[i]=(Vector2)AA[UnityEngine.Random.Range(0,AA.Count)];
 					}
 					AA.Clear();
 				}
@@ -1027,10 +1019,8 @@ public class GameManage {
 				{
 					if(((Ship)AllShip[i]).IsDie)
 					{
-						{
-							RemoveEnemy(i);
-							Kill++;
-						}
+						RemoveEnemy(i);
+						Kill++;
 					}
 					else if(((Ship)AllShip[i]).Type=="B")
 					{
@@ -1217,7 +1207,7 @@ public class GameManage {
 	void RemoveEnemy(int i)
 	{
 		AllShipDie.Add((Ship)AllShip[i]);
-		AllShip.Remove(((Ship)AllShip[i]));
+		AllShip.Remove(AllShip[i]);
 	}
 	/// <summary>
 	/// Order matters: obstacles, then whirlpools, then enemies, then wrecks. Wrecks are reported as
@@ -1325,8 +1315,7 @@ public class GameManage {
 	}
 	public Vector2 GetWhiteShipPosition2D()
 	{
-		Ship sp=(Ship)AllShip[0];
-		return sp.Position2D;
+		return ((Ship)AllShip[0]).Position2D;
 	}
 	/// <summary>
 	/// The board spans -5 to 5 on both axes.
@@ -1468,8 +1457,7 @@ public class GameManage {
 			ArrayList AD=	GetDirectionXY(Delta, CP,index);
 			if(AD.Count>0)
 			{
-				int Index=UnityEngine.Random.Range(0,AD.Count);
-				return 	(Vector2)AD[Index];
+				return 	(Vector2)AD[UnityEngine.Random.Range(0,AD.Count)];
 			}
 				
 			else 
@@ -1659,8 +1647,7 @@ public class GameManage {
 				}	
 			}
 		}
-		int Index=UnityEngine.Random.Range(0,AA.Count);
-		return (Vector2)AA[Index];
+		return (Vector2)AA[UnityEngine.Random.Range(0,AA.Count)];
 	}
 	bool CheckOnBlock(Vector2 CP)
 	{

@@ -38,7 +38,7 @@ public class GetInput {
 	
 	public void Load()
 	{
-		_Camera	= Camera.main.GetComponent<Camera>();
+		_Camera	= Camera.main;
 		
 		MainScript = Camera.main.gameObject.GetComponent<Main>();
 		

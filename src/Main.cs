@@ -345,7 +345,7 @@ public class Main : MonoBehaviour
             CurrentTimeChange--;
             // t runs from (T-1)/T down to 0, for example 24/25 to 0 when T is 25. SCR switches one
             // frame after t reaches 0, and a TimeChange of 0 skips the animation.
-            float t = (float)(CurrentTimeChange) / (float)TimeHalfChange;
+            float t = (float)CurrentTimeChange / TimeHalfChange;
             _ChangeScene.UpdateHalfChange(t);
         }
         else SCR = NextSCR;
@@ -383,7 +383,7 @@ public class Main : MonoBehaviour
         {
             CurrentTimeChange--;
             // With TimeChangeScene at 50, t falls from 0.96 to 0 over the first 25 frames.
-            float t = (float)(CurrentTimeChange - TimeChangeScene / 2) / (float)(TimeChangeScene / 2);
+            float t = (float)(CurrentTimeChange - TimeChangeScene / 2) / (TimeChangeScene / 2);
 
             _ChangeScene.UpdateBlack(t);
         }
@@ -394,13 +394,13 @@ public class Main : MonoBehaviour
             SetState(NextSCR);
             CurrentTimeChange--;
             // After the midpoint t rises from 0.04 to 1, mirroring the first half.
-            float t = (float)(TimeChangeScene / 2 - CurrentTimeChange) / (float)(TimeChangeScene / 2);
+            float t = (float)(TimeChangeScene / 2 - CurrentTimeChange) / (TimeChangeScene / 2);
             _ChangeScene.UpdateBlack(t);
         }
         else if (CurrentTimeChange > 0)
         {
             CurrentTimeChange--;
-            float t = (float)(TimeChangeScene / 2 - CurrentTimeChange) / (float)(TimeChangeScene / 2);
+            float t = (float)(TimeChangeScene / 2 - CurrentTimeChange) / (TimeChangeScene / 2);
             _ChangeScene.UpdateBlack(t);
             if (CurrentTimeChange == 0)
             {

@@ -130,7 +130,7 @@ public class Music
     }
     public static void PlayTutorialSound()
     {
-        if (IsMusic == true)
+        if (IsMusic)
             ManSource.PlayOneShot(TutorialSound);
     }
     public static void PlayWinSound()
@@ -163,7 +163,7 @@ public class Music
 
     public static void PlayBonusSound()
     {
-        if (IsMusic == true)
+        if (IsMusic)
         {
             SoundSource.pitch = 1.5f;
             SoundSource.PlayOneShot(BonusSound);
@@ -172,7 +172,7 @@ public class Music
 
     public static void PlayExplodeSound(int n)
     {
-        if (IsMusic == true)
+        if (IsMusic)
         {
             SoundSource.pitch = 1.5f;
             SoundSource.PlayOneShot(Explode[n]);
@@ -180,7 +180,7 @@ public class Music
     }
     public static void PlayCanonSound()
     {
-        if (IsMusic == true)
+        if (IsMusic)
         {
             SoundSource.pitch = 1.5f;
             SoundSource.PlayOneShot(CanonSound);
@@ -188,7 +188,7 @@ public class Music
     }
     public static void PlayMoveSound(int n)
     {
-        if (IsMusic == true)
+        if (IsMusic)
         {
             SoundSource.pitch = 1.5f;
             SoundSource.PlayOneShot(MoveSound[n]);
@@ -196,7 +196,7 @@ public class Music
     }
     public static void PlayButtonSound()
     {
-        if (IsMusic == true)
+        if (IsMusic)
         {
             SoundSource.pitch = 1.5f;
             SoundSource.PlayOneShot(ButtonClick);

@@ -42,7 +42,7 @@ public class Ship : MonoBehaviour {
 			if(C == "W") {
 				for(int I = 0 ; I < Target.Length ; I ++) {
 					Target[I] = Graphic.DrawNormalObject2("Target",new Vector2(60,60) * BackGround.factor,Graphic.CreatAlphaMaterial("Images/Target")).transform;
-					Target[I].transform.parent = transform;
+					Target[I].parent = transform;
 					Target[I].gameObject.AddComponent<Target>();
 					Target[I].gameObject.layer = 11;
 				}
@@ -51,17 +51,16 @@ public class Ship : MonoBehaviour {
 			for(int I = 0 ; I < 2 ; I ++) {
 				CanonEffect[I] = Graphic.DrawNormalObject("CE",new Vector2(0.8f,0.8f),Effect.CanonEffectMaterial);
 				CanonEffect[I].transform.localEulerAngles = new Vector3(90,0,0);
-				CanonEffect[I].transform.parent = T.transform;
-				CanonEffect Q = CanonEffect[I].AddComponent<CanonEffect>();
-				Q.Disable();	
+				CanonEffect[I].transform.parent = T;
+				CanonEffect[I].AddComponent<CanonEffect>().Disable();
 				CanonBullet[I] = Instantiate(Resources.Load("Models/CanonBullet")) as GameObject;
-				CanonBullet[I].transform.parent = T.transform;
+				CanonBullet[I].transform.parent = T;
 				CanonBullet[I].transform.localPosition = Vector3.zero;
 			}
 		}
 		// Offset selects the arrow's frame in the shared arrow material per type. An unlisted type
 		// keeps zero arrows and frame 0.
-		Vector2 Offset = Vector3.zero;
+		Vector2 Offset = Vector2.zero;
 		if(C == "Y") {
 			AllArrow = new GameObject[1];
 			Offset = new Vector2(1,0);
@@ -88,7 +87,7 @@ public class Ship : MonoBehaviour {
 		}
 		for(int I = 0 ; I < AllArrow.Length ; I ++) {
 			AllArrow[I] = Graphic.DrawNormalObject3("Arrow",new Vector2(100,100) * BackGround.factor,Offset,Vector2.one,GameManage.AllArrowMaterial);
-			AllArrow[I].transform.parent = T.transform;
+			AllArrow[I].transform.parent = T;
 			AllArrow[I].transform.localPosition = new Vector3(0,0.01f,0);
 			AllArrow[I].layer = 11;
 		}
@@ -225,7 +224,7 @@ public class Ship : MonoBehaviour {
 			Tmp[I] = Po[I] + Position2D;
 			if(Tmp[I] != Position2D) {
 				Target[I].GetComponent<Renderer>().enabled = true;
-				Target[I].transform.position = new Vector3(Tmp[I].x,0.02f,Tmp[I].y);
+				Target[I].position = new Vector3(Tmp[I].x,0.02f,Tmp[I].y);
 			} else {
 				Tmp[I] = GameManage.Unvalid;
 			}
@@ -387,7 +386,7 @@ public class Ship : MonoBehaviour {
 	/// ship's current yaw.
 	/// </summary>
 	public float GetAlphaFromDirection(Vector2 Direction) {
-		float Alpha = T.transform.localEulerAngles.y;
+		float Alpha = T.localEulerAngles.y;
 		if(Direction == GameManage.Up) {
 			return -90;
 		} else {
@@ -432,7 +431,7 @@ public class Ship : MonoBehaviour {
 		}
 	}
 	public void EndMove() {
-		T.position = new Vector3(Position2D.x,T.transform.position.y,Position2D.y);
+		T.position = new Vector3(Position2D.x,T.position.y,Position2D.y);
 	}
 	/// <summary>
 	/// The logical position jumps at once, while the transform catches up over TimeMove frames. An
@@ -440,7 +439,7 @@ public class Ship : MonoBehaviour {
 	/// </summary>
 	public void SetMove(Vector2 Direction) {
 		if(Direction != GameManage.Unvalid && CanMove(Direction)) {
-			MoveSpeed = new Vector2(Direction.x,Direction.y) / GameManage.TimeMove;
+			MoveSpeed = Direction / GameManage.TimeMove;
 			Position2D += Direction;
 			Direction2D = Direction;
 		} else {

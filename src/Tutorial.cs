@@ -308,7 +308,7 @@ public class Tutorial {
 			TutorialState = State.Update;
 
 			// Moveable Vector -----------------------------
-			Vector2 Moveable = (Vector2) new Vector3 (1, -1);
+			Vector2 Moveable = new Vector2 (1, -1);
 			
 			// Disable Arrow
 			for (int i=0; i<4; i++) {
