@@ -99,7 +99,7 @@ public class GameManage {
 		case Main.State.Tutorial:
 			Score=0;
 			M._Button.SetScoreText();
-			CurrentLife=5;
+			CurrentLife=MaxLife;
 			M._Button.SetLifeText();
 			CurrentMap=0;
 			M._Button.SetStageText();
