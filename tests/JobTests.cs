@@ -1,4 +1,4 @@
-// One short test for each job in shared/JOBS.md, driven through the start as a player would.
+// One short test for each thing a player does in the game, driven through the start as a player would.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: level recipes, bonuses, the save format, enemy moves, the cannon,
+// The rules the game's play rests on: level recipes, bonuses, the save format, enemy moves, the cannon,
 // the bonus life, the win screen's time, the chests, the direction a drag picks, blocked moves, undo.
 using System.Collections.Generic;
 using System.Linq;
